@@ -88,6 +88,9 @@ public class MusicController : MonoBehaviour
             return;
         }
 
+        // A loop faded out before muting comes back at full volume.
+        GolemLoop.volume = SpiritLoop.volume = 1;
+
         if (State == "golem") {
             transitionToGolem();
         } else if (State == "spirit") {
