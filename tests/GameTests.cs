@@ -6,7 +6,7 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job, each on the start's own scene, driven by typed commands as a player does.
+/// Tests of what the game does, each on the start's own scene, driven by typed commands as a player does.
 /// </summary>
 public class GameTests
 {
